@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Web;
@@ -44,7 +44,7 @@ namespace Galoap
                 Game.Question.Load();
 
                 /* Create a new and unasked question for a random document from scratch */
-                K doc = this.Game.GetUnusedDocument<K>();
+                K doc = (K)this.Game.GetUnusedDocument<K>();
 
                 T q = new T()
                 {

@@ -1,18 +1,18 @@
 using System;
-using System.Data.Objects.DataClasses;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 
-namespace Jalrolor
+namespace Galoap
 {
     /// <summary>
-    /// Der Entität "ImageDocument" im Namespace "JalrolorModel" wurde von einer Vorlage angegeben. Auf die vorliegende Datei wird möglicherweise von Codegenerierungstools zugegriffen.
+    /// Der Entität "ImageDocument" im Namespace "GaloapModel" wurde von einer Vorlage angegeben. Auf die vorliegende Datei wird möglicherweise von Codegenerierungstools zugegriffen.
     /// Nicht genaues Ändern dieser Datei kann zu unerwartetem Verhalten der Anwendung führen.
     /// </summary>
     [Serializable()]
     [DataContract(IsReference = true)]
-    [EdmEntityTypeAttribute(NamespaceName="JalrolorModel", Name="ImageDocument")]
+    [EdmEntityTypeAttribute(NamespaceName="GaloapModel", Name="ImageDocument")]
 
     public class ImageDocument : Document
     {

@@ -1,20 +1,20 @@
 using System;
-using System.Data.Objects.DataClasses;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
-namespace Jalrolor
+namespace Galoap
 {
     /// <summary>
-    /// Der Entität "StringAnswer" im Namespace "JalrolorModel" wurde von einer Vorlage angegeben. Auf die vorliegende Datei wird möglicherweise von Codegenerierungstools zugegriffen.
+    /// Der Entität "StringAnswer" im Namespace "GaloapModel" wurde von einer Vorlage angegeben. Auf die vorliegende Datei wird möglicherweise von Codegenerierungstools zugegriffen.
     /// Nicht genaues Ändern dieser Datei kann zu unerwartetem Verhalten der Anwendung führen.
     /// </summary>
     [Serializable()]
     [DataContract(IsReference = true)]
-    [EdmEntityTypeAttribute(NamespaceName="JalrolorModel", Name="StringAnswer")]
+    [EdmEntityTypeAttribute(NamespaceName="GaloapModel", Name="StringAnswer")]
 
     public class StringAnswer : Answer
     {

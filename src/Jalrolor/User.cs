@@ -1,13 +1,13 @@
-namespace Jalrolor
+namespace Galoap
 {
     using System;
     using System.Collections.Generic;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Linq;
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
 
-    [EdmEntityTypeAttribute(NamespaceName="JalrolorModel", Name="User")]
+    [EdmEntityTypeAttribute(NamespaceName="GaloapModel", Name="User")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public class User : EntityObject
@@ -187,7 +187,7 @@ namespace Jalrolor
         }
         private string _AD;
 
-        [EdmRelationshipNavigationPropertyAttribute("JalrolorModel", "FK_GameSession_User", "GameSession")]
+        [EdmRelationshipNavigationPropertyAttribute("GaloapModel", "FK_GameSession_User", "GameSession")]
         [XmlIgnoreAttribute()]
         [SoapIgnoreAttribute()]
         [DataMemberAttribute()]
@@ -195,18 +195,18 @@ namespace Jalrolor
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<GameSession>("JalrolorModel.FK_GameSession_User", "GameSession");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<GameSession>("GaloapModel.FK_GameSession_User", "GameSession");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<GameSession>("JalrolorModel.FK_GameSession_User", "GameSession", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<GameSession>("GaloapModel.FK_GameSession_User", "GameSession", value);
                 }
             }
         }
 
-        [EdmRelationshipNavigationPropertyAttribute("JalrolorModel", "FK_UserGame_User", "UserGame")]
+        [EdmRelationshipNavigationPropertyAttribute("GaloapModel", "FK_UserGame_User", "UserGame")]
         [XmlIgnoreAttribute()]
         [SoapIgnoreAttribute()]
         [DataMemberAttribute()]
@@ -214,25 +214,25 @@ namespace Jalrolor
         {
             get
             {
-                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<UserGame>("JalrolorModel.FK_UserGame_User", "UserGame");
+                return ((IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<UserGame>("GaloapModel.FK_UserGame_User", "UserGame");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<UserGame>("JalrolorModel.FK_UserGame_User", "UserGame", value);
+                    ((IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<UserGame>("GaloapModel.FK_UserGame_User", "UserGame", value);
                 }
             }
         }
 
         public static void Register(User user)
         {
-            int result1 = JalrolorDatabase.Database.User.Count(u => u.NickName.Equals(user.NickName));
-            int result2 = JalrolorDatabase.Database.User.Count(u => u.Email.Equals(user.Email));
+            int result1 = GaloapDatabase.Database.User.Count(u => u.NickName.Equals(user.NickName));
+            int result2 = GaloapDatabase.Database.User.Count(u => u.Email.Equals(user.Email));
             if (result1 == 0 && result2 == 0)
             {
-                JalrolorDatabase.Database.AddToUser(user);
-                JalrolorDatabase.Database.SaveChanges();
+                GaloapDatabase.Database.AddToUser(user);
+                GaloapDatabase.Database.SaveChanges();
             }
             else
             {
@@ -252,7 +252,7 @@ namespace Jalrolor
 
         public static List<User> GetAllUsers()
         {
-            return (from user in JalrolorDatabase.Database.User select user).ToList();
+            return (from user in GaloapDatabase.Database.User select user).ToList();
         }
 
         public static User GetUserByID(int userID)
@@ -260,7 +260,7 @@ namespace Jalrolor
             User user;
             try
             {
-                user = (from u in JalrolorDatabase.Database.User where u.UserID == userID select u).First();
+                user = (from u in GaloapDatabase.Database.User where u.UserID == userID select u).First();
             }
             catch (Exception)
             {
@@ -274,7 +274,7 @@ namespace Jalrolor
             User user;
             try
             {
-                user = (from u in JalrolorDatabase.Database.User where u.NickName.Equals(nickname) select u).First();
+                user = (from u in GaloapDatabase.Database.User where u.NickName.Equals(nickname) select u).First();
             }
             catch (Exception)
             {
@@ -288,7 +288,7 @@ namespace Jalrolor
             User user;
             try
             {
-                user = (from u in JalrolorDatabase.Database.User where u.Email.Equals(email) select u).First();
+                user = (from u in GaloapDatabase.Database.User where u.Email.Equals(email) select u).First();
             }
             catch (Exception)
             {
@@ -442,8 +442,8 @@ namespace Jalrolor
         public static List<User> GetActiveUsersByDate(DateTime date)
         {
             var usergame =
-                from user in JalrolorDatabase.Database.User
-                join GameSession in JalrolorDatabase.Database.GameSession.Include("User") on user.UserID equals GameSession.User.UserID
+                from user in GaloapDatabase.Database.User
+                join GameSession in GaloapDatabase.Database.GameSession.Include("User") on user.UserID equals GameSession.User.UserID
                 where
                     GameSession.Date.Year == date.Year &&
                      GameSession.Date.Month == date.Month &&

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 
-using GaloapDatabase;
+using static Galoap.GaloapDatabase;
 using System.Diagnostics;
 
 namespace Galoap.Storage.Test

@@ -2,7 +2,7 @@ using System;
 using System.Linq;		
 using System.Text;
 using System.Security.Cryptography;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 
 
 namespace Galoap.Storage.Test
