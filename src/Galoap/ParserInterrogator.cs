@@ -5,6 +5,7 @@ using System.IO;
 using System.Web;
 using System.Net;
 using System.Collections.Generic;
+using System.Configuration;
 
 namespace Galoap
 {
@@ -45,12 +46,12 @@ namespace Galoap
         }
         
         /// <summary>
-        /// Synchronous HTTP GET to the public parser service; the phrase is URL-encoded into the
-        /// query.
+        /// Synchronous HTTP GET to the parser service that the ParserServiceAddress setting names; the
+        /// phrase is URL-encoded into the query.
         /// </summary>
         private static List<Ontology> TanlRequest(string phrase,int i,int type)
         {
-            phrase = "http://paleo.di.unipi.it/parse?q=" + HttpUtility.UrlEncode(phrase);
+            phrase = ConfigurationManager.AppSettings["ParserServiceAddress"] + "?q=" + HttpUtility.UrlEncode(phrase);
 
             StringBuilder sb = new StringBuilder();
             byte[] buf = new byte[8192];
