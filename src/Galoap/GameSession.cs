@@ -483,7 +483,7 @@ namespace Galoap
         /// <returns></returns>
         public static GameSession GetGameSessionWithLowestScore(DateTime date)
         {
-            GameSession gameSession = GaloapDatabase.Database.GameSession.Where(GameSession => GameSession.Date.Date == date.Date)
+            GameSession gameSession = GaloapDatabase.Database.GameSession.Where(GameSession => GameSession.Date.Day == date.Day && GameSession.Date.Month == date.Month && GameSession.Date.Year == date.Year)
                 .OrderBy(GameSession => GameSession.Score).First();
 
             return gameSession;
