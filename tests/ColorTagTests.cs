@@ -61,7 +61,7 @@ namespace Galoap.Tests
 
             Assert.Same(one, other);
             Assert.Equal(2, one.Counter);
-            using (GaloapEntities store = Store.Reopen())
+            using (GaloapEntities store = new GaloapEntities())
                 Assert.Equal(2, store.GameSession.Count(s => s.Answer.Any(a => a.AnswerID == one.AnswerID)));
         }
 

@@ -38,7 +38,7 @@ namespace Galoap.Tests
 
             Assert.Equal(10, session.Scoring(answer));
             Assert.Equal(10, session.Score);
-            using (GaloapEntities store = Store.Reopen())
+            using (GaloapEntities store = new GaloapEntities())
             {
                 StringAnswer stored = store.Answer.OfType<StringAnswer>().Single(a => a.Data == "uccellino");
                 Assert.Equal(11, stored.Counter);

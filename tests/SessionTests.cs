@@ -33,7 +33,7 @@ namespace Galoap.Tests
             GameSession.TerminateSession(first);
             GameSession next = GameSession.GetGameSession<PhraseGameSession>(player, game);
             Assert.NotSame(first, next);
-            using (GaloapEntities store = Store.Reopen())
+            using (GaloapEntities store = new GaloapEntities())
                 Assert.Equal(new[] { true, false }, store.GameSession.OrderBy(s => s.GameSessionID).Select(s => s.Terminated));
         }
 
@@ -45,7 +45,7 @@ namespace Galoap.Tests
             GameSession made = GameSession.CreateGameSession(player, game);
 
             Assert.IsType<ImageTagGameSession>(made);
-            using (GaloapEntities store = Store.Reopen())
+            using (GaloapEntities store = new GaloapEntities())
             {
                 Assert.Equal(3, store.GameSession.Count());
                 Assert.Equal(0.0, store.UserGame.Single().ranking);
@@ -70,7 +70,7 @@ namespace Galoap.Tests
 
             session.UpdateUserRanking(AnswerOf(session, true), true);
 
-            using (GaloapEntities store = Store.Reopen())
+            using (GaloapEntities store = new GaloapEntities())
                 Assert.Equal(0.84, store.UserGame.Single().ranking, 6);
             Assert.Single(session.Answer);
         }
@@ -82,7 +82,7 @@ namespace Galoap.Tests
 
             session.UpdateUserRanking(AnswerOf(session, false), false);
 
-            using (GaloapEntities store = Store.Reopen())
+            using (GaloapEntities store = new GaloapEntities())
             {
                 UserGame row = store.UserGame.Single();
                 Assert.Equal(new[] { player.UserID, game.GameID }, new[] { row.UserID, row.GameID });

@@ -53,7 +53,7 @@ namespace Galoap.Tests
             gamma.AddGameToDB();
             gamma.Description = "nuovo";
             gamma.Save();
-            using (GaloapEntities store = Store.Reopen())
+            using (GaloapEntities store = new GaloapEntities())
                 Assert.Equal("nuovo", store.Game.Single(g => g.Title == "Gamma").Description);
 
             Assert.Equal(3, Game.GetAllGames().Count());

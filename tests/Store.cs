@@ -25,14 +25,6 @@ namespace Galoap.Tests
             GaloapDatabase.Database = new GaloapEntities();
         }
 
-        /// <summary>
-        /// A second context on the same file, to read what was really saved.
-        /// </summary>
-        public static GaloapEntities Reopen()
-        {
-            return new GaloapEntities();
-        }
-
         public static string Checkout(string path)
         {
             string dir = AppContext.BaseDirectory;

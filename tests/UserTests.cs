@@ -23,7 +23,7 @@ namespace Galoap.Tests
         {
             User.Register(new User { NickName = "bruno", Email = "bruno@mail.example", Password = "x" });
 
-            using (GaloapEntities store = Store.Reopen())
+            using (GaloapEntities store = new GaloapEntities())
                 Assert.Equal(new[] { "anna", "bruno" }, store.User.OrderBy(u => u.UserID).Select(u => u.NickName));
             Assert.Same(anna, User.Login("anna", "segreta"));
             Assert.Equal(new[] { "anna", "bruno" }, User.GetAllUsers().Select(u => u.NickName));
