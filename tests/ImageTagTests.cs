@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Galoap.UnitTest.Storage;
 using Xunit;
@@ -44,8 +43,10 @@ namespace Galoap.Tests
                 Assert.Equal(11, stored.Counter);
                 Assert.Equal(10, store.GameSession.Single(s => s.GameSessionID == session.GameSessionID).Score);
             }
-            // The only TagImage question has been asked now.
-            Assert.Throws<InvalidOperationException>(() => session.GetQuestion<ImageTagQuestion, ImageDocument>(1));
+            // The only TagImage question has been asked now; the next one is new, for girasole.jpg.
+            ImageTagQuestion next = session.GetQuestion<ImageTagQuestion, ImageDocument>(1);
+            Assert.NotSame(question, next);
+            Assert.Equal("http://www.sitissimo.com/wp-content/uploads/2009/04/girasole.jpg", next.Document.Single().ToString());
         }
 
         [Fact]

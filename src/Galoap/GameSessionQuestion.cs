@@ -6,7 +6,7 @@ namespace Galoap
     {
         /// <summary>
         /// Returns a question of type T at the given level of the session's game that the session
-        /// has not asked yet; First throws InvalidOperationException when none is left.
+        /// has not asked yet; when none is left, a new question for an unused document of type K.
         /// </summary>
         public virtual T GetQuestion<T, K>(int level) where T : Question, new() where K : Document
         {
@@ -15,7 +15,7 @@ namespace Galoap
             return Game.Question.OfType<T>()
                 .Where(q => q.Level == level)
                 .Except(this.GetQuestions().OfType<T>())
-                .First();
+                .FirstOrDefault() ?? GetQuestion<T, K>(level, true);
         }
     }
 }
