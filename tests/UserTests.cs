@@ -24,7 +24,11 @@ namespace Galoap.Tests
             User.Register(new User { NickName = "bruno", Email = "bruno@mail.example", Password = "x" });
 
             using (GaloapEntities store = new GaloapEntities())
+            {
                 Assert.Equal(new[] { "anna", "bruno" }, store.User.OrderBy(u => u.UserID).Select(u => u.NickName));
+                // The password is kept as its MD5 digest, as the fill programs keep theirs.
+                Assert.Equal("da7ade0712cb6417beb45550334bda18", store.User.Single(u => u.NickName == "anna").Password);
+            }
             Assert.Same(anna, User.Login("anna", "segreta"));
             Assert.Equal(new[] { "anna", "bruno" }, User.GetAllUsers().Select(u => u.NickName));
         }

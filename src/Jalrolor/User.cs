@@ -231,6 +231,8 @@ namespace Galoap
             int result2 = GaloapDatabase.Database.User.Count(u => u.Email.Equals(user.Email));
             if (result1 == 0 && result2 == 0)
             {
+                // Stored as the lowercase hex MD5 digest, as the fill programs store passwords.
+                user.Password = UnitTest.Storage.DatabaseFill.md5(user.Password);
                 GaloapDatabase.Database.AddToUser(user);
                 GaloapDatabase.Database.SaveChanges();
             }
@@ -244,7 +246,7 @@ namespace Galoap
         {
             User user = User.GetUserByNickname(nickname);
 
-            if (user.Password.Equals(password))
+            if (user.Password.Equals(UnitTest.Storage.DatabaseFill.md5(password)))
                 return user;
 
             throw new System.ArgumentException("Password is incorrect.");
@@ -262,7 +264,7 @@ namespace Galoap
             {
                 user = (from u in GaloapDatabase.Database.User where u.UserID == userID select u).First();
             }
-            catch (Exception)
+            catch (InvalidOperationException)
             {
                 throw new ArgumentException(userID + " :User ID not found.");
             }
@@ -276,7 +278,7 @@ namespace Galoap
             {
                 user = (from u in GaloapDatabase.Database.User where u.NickName.Equals(nickname) select u).First();
             }
-            catch (Exception)
+            catch (InvalidOperationException)
             {
                 throw new ArgumentException(nickname + " :Nickname not found.");
             }
@@ -290,7 +292,7 @@ namespace Galoap
             {
                 user = (from u in GaloapDatabase.Database.User where u.Email.Equals(email) select u).First();
             }
-            catch (Exception)
+            catch (InvalidOperationException)
             {
                 throw new ArgumentException(email + " :Email not found.");
             }
