@@ -57,6 +57,8 @@ namespace Galoap.Tests
             Assert.Equal(new[] { "pettirosso" }, question.Taboo.Select(a => a.Data));
             uccellino.Counter = 15;
             Assert.Equal(2, question.Taboo.Count);
+            uccellino.Data = "uccellino \"blu\"";
+            Assert.EndsWith("\"taboo\":[\"pettirosso\",\"uccellino \\\"blu\\\"\"]}}", question.ToJSON());
             Assert.Empty(new ImageTagQuestion().Taboo);
         }
 

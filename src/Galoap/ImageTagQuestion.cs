@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data.Entity.Core.Objects.DataClasses;
+using System.Web;
 
 using System.Runtime.Serialization;
 
@@ -21,7 +22,7 @@ namespace Galoap
 
         #region Properties
 
-        private string Help
+        public string Help
         {
             set { _help = value; }
             get { return _help; }
@@ -65,7 +66,7 @@ namespace Galoap
             // Taboo is recomputed, and the answers reloaded, on each access; here it is read
             // twice.
             foreach (StringAnswer a in this.Taboo)
-                str.Append("\"" + a.ToString() + "\",");
+                str.Append("\"" + HttpUtility.JavaScriptStringEncode(a.ToString()) + "\",");
 
             if (this.Taboo.Count > 0)
                 str.Remove(str.Length - 1, 1);

@@ -1,6 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Runtime.Serialization;
+using System.Web;
 
 namespace Galoap {
     [Serializable]
@@ -32,7 +33,7 @@ namespace Galoap {
         } 
 
         public string ToJSON() { 
-            return "[\"" + Subject + "\",\"" + Object + "\"]"; 
+            return "[\"" + HttpUtility.JavaScriptStringEncode(Subject) + "\",\"" + HttpUtility.JavaScriptStringEncode(Object) + "\"]"; 
         } 
         
         public static Ontology FromString(string s) { 
