@@ -22,15 +22,29 @@ namespace Galoap.Tests
             Assert.Equal("", wf.Engine("IN:NOTHING"));
             Assert.Equal("D_I_D", wf.getCurrent().Name);
 
-            Assert.Equal(" var caller='guest';var temp1=''... entering NO STUN.'';'... entering NO STUN.'", wf.Engine("IN:INFO"));
+            // Values are escaped as script string literals.
+            Assert.Equal(" var caller='guest';var temp1='\\u0027... entering NO STUN.\\u0027';'... entering NO STUN.'", wf.Engine("IN:INFO"));
             Assert.Equal("NO_STUN", wf.getCurrent().Name);
 
             // D_I_D has no onentry; NO_STUN's onexit result is kept under "temp".
             Assert.Equal("", wf.Engine("IN:BACK"));
-            Assert.Equal(" var caller='guest';var temp=''... exiting NO STUN.'';var temp1=''... entering NO STUN.'';'... entering NO STUN.'", wf.Engine("IN:INFO"));
+            Assert.Equal(" var caller='guest';var temp='\\u0027... exiting NO STUN.\\u0027';var temp1='\\u0027... entering NO STUN.\\u0027';'... entering NO STUN.'", wf.Engine("IN:INFO"));
 
             Assert.Equal("", wf.Engine("IN:END"));
             Assert.Equal("done", wf.getCurrent().Name);
+        }
+
+        [Fact]
+        public void EngineReachesAStateAddedAsFinal()
+        {
+            Galoap.Workflow.Model.Workflow wf = new Galoap.Workflow.Model.Workflow("a");
+            State start = new State("A", true, false);
+            start.addTransition(new Transition("IN:END", "B"));
+            wf.addInitial(start);
+            wf.addFinal(new State("B"));
+
+            Assert.Equal("", wf.Engine("IN:END"));
+            Assert.Equal("B", wf.getCurrent().Name);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Web;
 
 namespace Galoap.Workflow.Model
 {
@@ -57,11 +58,11 @@ namespace Galoap.Workflow.Model
             current = s;        
         }
         /// <summary>
-        /// The state is not added to list, so getStateByName cannot find it unless it was added
-        /// separately.
+        /// Like addInitial, this also adds the state to list, so getStateByName finds it.
         /// </summary>
         public void addFinal(State s) { 
-            end.Add(s);
+            addState(s);
+            if (!s.Final) end.Add(s);
         }
 
         public void removeState(State s) {
@@ -165,9 +166,9 @@ namespace Galoap.Workflow.Model
 
                      // Builds a script prefix with one declaration per datum. For example, a datum
                      // temp=x gives " var temp='x';" followed by the entry code. Values are
-                     // inserted without escaping.
+                     // escaped as script string literals.
                      foreach (Data datums in _data.getAllData()){
- 			    ritorno2 = ritorno2 + "var "+datums.getId()+"='"+datums.getDato()+"';";
+ 			    ritorno2 = ritorno2 + "var "+datums.getId()+"='"+HttpUtility.JavaScriptStringEncode(datums.getDato())+"';";
                      }
                      return ritorno2+ritorno;
                  }
