@@ -63,7 +63,7 @@ namespace Galoap.Tests
         }
 
         [Fact]
-        public void UpdateUserRankingRaisesAKnownTrueAnswer()
+        public void UpdateUserRankingRaisesAKnownTrueAnswerAndCutsAKnownFalseOne()
         {
             GameSession session = GameSession.CreateGameSession(player, game);
             GaloapDatabase.Database.AddToUserGame(new UserGame { User = player, Game = game, ranking = 0.8 });
@@ -73,6 +73,11 @@ namespace Galoap.Tests
             using (GaloapEntities store = new GaloapEntities())
                 Assert.Equal(0.84, store.UserGame.Single().ranking, 6);
             Assert.Single(session.Answer);
+
+            // A known answer given false takes 25% off.
+            session.UpdateUserRanking(AnswerOf(session, false), true);
+            using (GaloapEntities store = new GaloapEntities())
+                Assert.Equal(0.63, store.UserGame.Single().ranking, 6);
         }
 
         [Fact]

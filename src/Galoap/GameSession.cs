@@ -179,7 +179,7 @@ namespace Galoap
             }
             else if (givenAnswer.Truth == false && isknown == true)
             {
-                ranking *= ranking * 0.25;
+                ranking -= ranking * 0.25;
             }
             else
             {
