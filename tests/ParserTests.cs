@@ -32,6 +32,9 @@ namespace Galoap.Tests
             List<Ontology> read = (List<Ontology>)new DataContractSerializer(typeof(List<Ontology>)).ReadObject(new MemoryStream(s));
             Assert.Equal("<per,is,E><fare,is,V><un,is,R><albero,is,S><ci,is,P><vuole,is,V><un,is,R><fiore,is,S><,,is,F><ma,is,C><anche,is,C><no,is,B><.,is,F>",
                 string.Concat(read.Select(o => o.ToString())));
+
+            // Accented letters come back whole.
+            Assert.Equal("<La,is,R><città,is,S><è,is,V><bella,is,S>", string.Concat(ParserInterrogator.PartOfSpeechRequest("La città è bella").Select(o => o.ToString())));
         }
 
         [Fact]
@@ -91,6 +94,13 @@ namespace Galoap.Tests
             root.Child[1].Visited = true;
             Assert.False(root.HasChildToVisit());
             Assert.Null(root.GetDeepestChild());
+
+            // A node whose children are all visited is itself the deepest one left.
+            root = HandMadeTree();
+            root.Child[1].Child[0].Visited = true;
+            Assert.Equal(3, root.GetDeepestChild().Index);
+            root.Child[0].Child[0].Visited = root.Child[0].Child[1].Visited = true;
+            Assert.Equal(2, root.GetDeepestChild().Index);
         }
 
         [Fact]

@@ -68,8 +68,8 @@ namespace Galoap
         }
 
         /// <summary>
-        /// Sends one GET with the phrase URL-encoded and n=i, then parses the same response text
-        /// i+1 times, so every row of the result holds identical ontologies.
+        /// Sends one GET with the phrase URL-encoded and n=i, then parses each of the i+1 parses
+        /// of the response into its own row.
         /// </summary>
         private Ontology[][] TanlRequest(int i, int type)
         {
@@ -79,26 +79,27 @@ namespace Galoap
             HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(htmlAddress);
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();
             Stream respStream = response.GetResponseStream();
-            string tempString = null;
+            // One decoder for the whole reply keeps a UTF-8 character split between two reads.
+            Decoder decoder = Encoding.UTF8.GetDecoder();
+            char[] chars = new char[buf.Length];
             int count = 0;
             do
             {
-                // Read returns 0 only at end of stream, which ends the loop; each chunk is decoded
-                // as ASCII, so non-ASCII bytes do not survive.
+                // Read returns 0 only at end of stream, which ends the loop.
                 count = respStream.Read(buf, 0, buf.Length);
                 if (count != 0)
                 {
-                    tempString = Encoding.ASCII.GetString(buf, 0, count);
-                    table.Append(tempString);
+                    table.Append(chars, 0, decoder.GetChars(buf, 0, count, chars, 0));
                 }
             } while (count > 0);
             response.Close();
             // Sized i+1 so callers can index [i]; SemanticTreesRequest passes num-1 to get num
-            // rows.
+            // rows. The parses follow one another, each ended by a blank line.
             Ontology[][] resp = new Ontology[i + 1][];
+            string[] parses = Regex.Split(table.ToString().Trim(), @"\n\s*\n");
             for (int j = 0; j < resp.Length; j++)
             {
-                resp[j] = ProcessTable(table.ToString(), type);
+                resp[j] = ProcessTable(parses[j], type);
             }
             return resp;
         }

@@ -64,7 +64,9 @@ namespace Galoap
 
             Stream resStream = response.GetResponseStream();
 
-            string tempString = null;
+            // One decoder for the whole reply keeps a UTF-8 character split between two reads.
+            Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
+            char[] chars = new char[buf.Length];
             int count = 0;
 
             do
@@ -72,12 +74,11 @@ namespace Galoap
                 count = resStream.Read(buf, 0, buf.Length);
                 if (count != 0)
                 {                    
-                    // Decoded as ASCII, so non-ASCII bytes become '?'.
-                    tempString = System.Text.Encoding.ASCII.GetString(buf, 0, count);                                        
-                    sb.Append(tempString);
+                    sb.Append(chars, 0, decoder.GetChars(buf, 0, count, chars, 0));
                 }
             }
             while (count > 0); // any more data to read?
+            response.Close();
 
             return ProcessTable(sb.ToString(),type);
             

@@ -133,7 +133,8 @@ namespace Galoap
                 {
                     if (!i.Visited)
                     {
-                        temp = i.GetDeepestChild();
+                        // A child whose own children are all visited is itself the deepest.
+                        temp = i.GetDeepestChild() ?? i;
                         // A strict comparison keeps the first deepest node found when levels tie.
                         // Level must hold the real depth for this to pick the deepest node.
                         if (deepest == null || temp.Level > deepest.Level) deepest = temp;
