@@ -37,9 +37,8 @@ namespace Galoap.Tests
         {
             Assert.Equal(new[] { "mare", "sole", "sabbia", "onda" }, Data(question.GetAnswersOrderedByFrequency<StringAnswer>()));
             Assert.Equal(new[] { "mare", "sole", "sabbia", "onda" }, Data(question.GetDistinctAnswersOrderedByFrequency<StringAnswer>()));
-            // The group of counters holding most answers: the two 6s.
-            Assert.Equal(new[] { "sole", "sabbia" }, Data(question.GetMostFrequentAnswer<StringAnswer>()));
-            Assert.Equal(6, question.GetMostFrequentAnswerCount<StringAnswer>());
+            Assert.Equal(new[] { "mare" }, Data(question.GetMostFrequentAnswer<StringAnswer>()));
+            Assert.Equal(15, question.GetMostFrequentAnswerCount<StringAnswer>());
             Assert.Equal(new[] { "sole", "sabbia", "mare" }, Data(question.GetAnswersWithCountGreaterThan<StringAnswer>(5)));
             Assert.Equal(new[] { "onda" }, Data(question.GetAnswersWithCountSmallerThan<StringAnswer>(6)));
             Assert.Equal(new[] { "sole", "sabbia" }, Data(question.GetAnswersWithCountEqualTo<StringAnswer>(6)));

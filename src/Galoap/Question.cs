@@ -263,9 +263,9 @@ namespace Galoap
         public List<T> GetMostFrequentAnswer<T>() where T : Answer
         {
             Answer.Load();
-            // Groups by counter value and takes the group holding the most answers, not the answer
-            // with the highest counter. Example: counters 15, 6, 6 give the group of the two 6s.
-            return Answer.OfType<T>().GroupBy(answer => answer.Counter).OrderByDescending(ansGroup => ansGroup.Count()).First().ToList();
+            // Groups by counter value and takes the group with the highest counter. Example:
+            // counters 15, 6, 6 give the answer with 15.
+            return Answer.OfType<T>().GroupBy(answer => answer.Counter).OrderByDescending(ansGroup => ansGroup.Key).First().ToList();
         }
 
         public int GetMostFrequentAnswerCount<T>() where T : Answer
