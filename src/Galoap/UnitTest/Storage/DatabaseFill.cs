@@ -66,6 +66,7 @@ namespace Galoap.UnitTest.Storage
                 }
                 catch (InvalidOperationException exc)
                 {
+                    Console.WriteLine(exc.Message);
                 }
                 
             }
@@ -140,7 +141,7 @@ namespace Galoap.UnitTest.Storage
                 Email = "spaccio.drog@mail.example",
                 Password = md5("coca")
             };
-            GaloapDatabase.Database.AddToUser(user5);
+            GaloapDatabase.Database.AddToUser(user6);
 
             Game game1 = new Game 
             { 
@@ -205,7 +206,7 @@ namespace Galoap.UnitTest.Storage
                 Terminated = false,
                 Date = new DateTime(2010, 1, 1)
             };
-            GaloapDatabase.Database.AddToGameSession(session2);
+            GaloapDatabase.Database.AddToGameSession(session3);
 
             GameSession session4 = new ImageTagGameSession()
             {
@@ -319,7 +320,7 @@ namespace Galoap.UnitTest.Storage
                 Level = 1
             };
             question2.Document.Add(document1);
-            GaloapDatabase.Database.AddToQuestion(question1);
+            GaloapDatabase.Database.AddToQuestion(question2);
 
             Question question3 = new ColorTagQuestion
             {
