@@ -15,7 +15,7 @@ namespace Galoap.Tests
         {
             Galoap.Workflow.Model.Workflow wf = new Parser().parse("dualstat.xml");
 
-            Assert.Equal("dualstat", wf.getName);
+            Assert.Equal("dualstat", wf.Name);
             Assert.Equal("D_I_D", wf.getCurrent().Name);
             Assert.True(wf.getCurrent().Initial);
             Assert.True(wf.getStateByName("done").Final);

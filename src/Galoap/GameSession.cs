@@ -71,12 +71,12 @@ namespace Galoap
             Answer.Load();
 
             /* First select the number of times the answered value for the question has been provided (stored as Counter property) and then divide that count by the max number of counts 10, we conclude with the points associated to that answer */
-            float temp = 10f * (Answer.Where(a => answer.Question.Equals(a.Question) && a.CompareData(answer)).First().Counter + 1) / (answer.Question.GetMostFrequentValidAnswerCount() + 1) + 0.49f ;
+            float points = 10f * (Answer.Where(a => answer.Question.Equals(a.Question) && a.CompareData(answer)).First().Counter + 1) / (answer.Question.GetMostFrequentValidAnswerCount() + 1) + 0.49f ;
             
-            Score += (int)temp;
+            Score += (int)points;
             GaloapDatabase.Database.SaveChanges();
             
-            return (int)temp;
+            return (int)points;
         }
 
         public List<Question> GetQuestions(int level)
@@ -210,20 +210,20 @@ namespace Galoap
         {
             Answer.Load();
 
-            int temp = 0;
+            int points = 0;
 
             foreach (Answer answer in Answer)
             {
-                temp += (int)(10f * (Answer.Where(a => answer.Question.Equals(a.Question) && a.CompareData(answer)).First().Counter + 1) / (answer.Question.GetMostFrequentValidAnswerCount() + 1) + 0.49f);
+                points += (int)(10f * (Answer.Where(a => answer.Question.Equals(a.Question) && a.CompareData(answer)).First().Counter + 1) / (answer.Question.GetMostFrequentValidAnswerCount() + 1) + 0.49f);
                 
             }
 
-            if (temp > Score)
+            if (points > Score)
             { 
-                Score = temp; 
+                Score = points; 
                 GaloapDatabase.Database.SaveChanges();
 
-                return temp;
+                return points;
             }
             else
                 return Score;

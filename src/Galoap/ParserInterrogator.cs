@@ -95,7 +95,7 @@ namespace Galoap
         {
             List<Ontology> l = new List<Ontology>();
 
-            string[] teams = Regex.Split(@table, "\t");
+            string[] fields = Regex.Split(table, "\t");
 
             string[] temp = new string[3];
             int last = -1;
@@ -111,14 +111,14 @@ namespace Galoap
             }
             else return null;
 
-            for (int i = 0; i < teams.Length; i++)
+            for (int i = 0; i < fields.Length; i++)
             {
                 if (i % 9 == 1)
-                    temp[0] = teams[i];
+                    temp[0] = fields[i];
                 else                
                     if(i% 9 == last)
                     {
-                        temp[2] = teams[i];
+                        temp[2] = fields[i];
                         l.Add(new Ontology(temp[0], temp[1], temp[2]));
                     }
             }

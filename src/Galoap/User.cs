@@ -227,9 +227,9 @@ namespace Galoap
 
         public static void Register(User user)
         {
-            int result1 = GaloapDatabase.Database.User.Count(u => u.NickName.Equals(user.NickName));
-            int result2 = GaloapDatabase.Database.User.Count(u => u.Email.Equals(user.Email));
-            if (result1 == 0 && result2 == 0)
+            int nicknameCount = GaloapDatabase.Database.User.Count(u => u.NickName.Equals(user.NickName));
+            int emailCount = GaloapDatabase.Database.User.Count(u => u.Email.Equals(user.Email));
+            if (nicknameCount == 0 && emailCount == 0)
             {
                 // Stored as the lowercase hex MD5 digest, as the fill programs store passwords.
                 user.Password = UnitTest.Storage.DatabaseFill.md5(user.Password);
@@ -238,7 +238,7 @@ namespace Galoap
             }
             else
             {
-                throw new System.ArgumentException("User with this " + (result1 != 0 ? "nickname" : "email") + " already exists.");
+                throw new System.ArgumentException("User with this " + (nicknameCount != 0 ? "nickname" : "email") + " already exists.");
             }
         }
 

@@ -30,9 +30,9 @@ namespace Galoap.Questions
             System.IO.MemoryStream tempStream = new System.IO.MemoryStream();
 
             // DataContractSerializer needs Ontology to be serializable by data contract.
-            DataContractSerializer bFormat = new DataContractSerializer(typeof(List<Ontology>));
+            DataContractSerializer serializer = new DataContractSerializer(typeof(List<Ontology>));
 
-            bFormat.WriteObject(tempStream, s);
+            serializer.WriteObject(tempStream, s);
             byte[] buffer = tempStream.ToArray();
             tempStream.Close();
             string stat = Convert.ToBase64String(buffer);
@@ -40,9 +40,9 @@ namespace Galoap.Questions
 
             tempStream = new System.IO.MemoryStream();
 
-            bFormat = new DataContractSerializer(typeof(List<Ontology>));
+            serializer = new DataContractSerializer(typeof(List<Ontology>));
 
-            bFormat.WriteObject(tempStream, l);
+            serializer.WriteObject(tempStream, l);
             buffer = tempStream.ToArray();
             tempStream.Close();
             string stat2 = Convert.ToBase64String(buffer);
@@ -55,8 +55,8 @@ namespace Galoap.Questions
             byte[] tempBuffer = Convert.FromBase64String(stat);
             System.IO.MemoryStream tempStream2 = new System.IO.MemoryStream(tempBuffer, 0, tempBuffer.Length);
 
-            bFormat = new DataContractSerializer(typeof(List<Ontology>));
-            object obj = bFormat.ReadObject(tempStream2);
+            serializer = new DataContractSerializer(typeof(List<Ontology>));
+            object obj = serializer.ReadObject(tempStream2);
             tempStream2.Close();
 
             foreach (Ontology o in (List<Ontology>)obj)

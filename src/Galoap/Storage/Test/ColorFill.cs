@@ -53,12 +53,12 @@ namespace Galoap.Storage.Test
 
                     // The cast assumes every question in the ColorTag game is a ColorTagQuestion,
                     // which holds for the seeded data.
-                    var y = Answer.CreateAnswer<StringAnswer>(colorTagQuestion, jColorTagGameSession, response, ((ColorTagQuestion)colorTagQuestion).QuestionColor);
+                    var answer = Answer.CreateAnswer<StringAnswer>(colorTagQuestion, jColorTagGameSession, response, ((ColorTagQuestion)colorTagQuestion).QuestionColor);
 
                     // Saved before scoring so the new answer counts toward the totals that Scoring
                     // reads.
                     GaloapDatabase.Database.SaveChanges();
-                    float scoring = jColorTagGameSession.Scoring(y);
+                    float scoring = jColorTagGameSession.Scoring(answer);
 
                     if (scoring > 0)
                         Console.WriteLine("Bravo! hai fatto: " + scoring);

@@ -21,7 +21,7 @@ namespace Galoap.Workflow.Model
         }
 
 
-        public string getName { get { return name; } set { name = value; } }
+        public string Name { get { return name; } set { name = value; } }
 
 
         public void addData(Data qt)
@@ -135,8 +135,8 @@ namespace Galoap.Workflow.Model
                 {
 
                     // The onexit result is stored under the id "temp" before leaving the state.
-                    Data lol = new Data("temp", x.execute(null));
-                    _data.addData(lol);
+                    Data exitData = new Data("temp", x.execute(null));
+                    _data.addData(exitData);
                 }
 
                 
@@ -157,8 +157,8 @@ namespace Galoap.Workflow.Model
                  Onentry o = current.getOnentry();
                  if (o != null)
                  {
-                     Data lol = new Data("temp1", o.execute(null));
-                     _data.addData(lol);
+                     Data entryData = new Data("temp1", o.execute(null));
+                     _data.addData(entryData);
 
                      string ritorno = o.getEntryCode();
 
