@@ -44,15 +44,12 @@ namespace Galoap
         /// </summary>
         public virtual string GetAttribute(string attribute)
         {
-            string attr;
-
             attribute = attribute.ToLower();
 
             foreach (string str in CategoryAttributes)
             {
-                attr = str;
-                if (attr.Equals(attribute))
-                    return attr;
+                if (str.Equals(attribute))
+                    return str;
             }
             throw new System.InvalidOperationException("Attribute inexistant in category attribute table.");
         
@@ -63,14 +60,11 @@ namespace Galoap
         /// </summary>
         public virtual bool IsDefinedInCategory(string attribute)
         {
-            string attr;
-
             attribute = attribute.ToLower();
 
             foreach (string str in CategoryAttributes)
             {
-                attr = str;
-                if (attr.Equals(attribute))
+                if (str.Equals(attribute))
                     return true;
             }
             return false;

@@ -203,10 +203,8 @@ namespace Galoap
             // used.
             foreach(var document in GaloapDatabase.Database.Document.OfType<T>())
             {
-                Document o = document as Document;
-
-                if (!usedDocuments.Contains(o))
-                    return o;
+                if (!usedDocuments.Contains(document))
+                    return document;
             }
 
             throw new System.InvalidOperationException("No more unused documents on Database.");

@@ -85,13 +85,11 @@ namespace Galoap
             foreach (Answer a in Answer)
                 a.QuestionReference.Load();
 
-            List<Question> l = Answer.Select(answer =>
+            return Answer.Select(answer =>
                             new { answer = answer, question = answer.Question })
                             .Where(a => a.question.Level <= level)
                             .Select(a => a.question)
                             .ToList<Question>();
-
-            return l;
         }
         
         public List<Question> GetQuestions()
@@ -100,12 +98,10 @@ namespace Galoap
             foreach(Answer a in Answer)
                 a.QuestionReference.Load();
 
-            List<Question> l = Answer.Select(answer => 
+            return Answer.Select(answer => 
                             new { answer = answer, question = answer.Question} )
                             .Select(a => a.question)
                             .ToList<Question>();
-
-            return l;
         }
         
         public void Add(Answer answer)

@@ -270,8 +270,7 @@ namespace Galoap
 
         public int GetMostFrequentAnswerCount<T>() where T : Answer
         {
-            var temp = GetMostFrequentAnswer<T>().First<T>();
-            return temp.Counter;
+            return GetMostFrequentAnswer<T>().First<T>().Counter;
         }
 
         public List<T> GetAnswersWithCountGreaterThan<T>(int n) where T : Answer
@@ -312,13 +311,10 @@ namespace Galoap
             Double delta = 100.0 / answers.Count;
             Double result;
 
-            Answer temp;
-
             result = 0;
             foreach (T a in answers)
             {
-                temp = a;
-                if (temp.CompareData(answer))
+                if (a.CompareData(answer))
                     return result;
 
                 result += delta;

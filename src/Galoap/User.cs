@@ -422,8 +422,7 @@ namespace Galoap
                                              orderby GameSessionGroup.Count() descending
                                              select GameSessionGroup).First()
                                         select GameSessionGroup).First();
-            Game game = gamesession1.Game;
-            return game;
+            return gamesession1.Game;
         }
 
         public int GetTotalScoreForGame(Game game)

@@ -363,8 +363,7 @@ namespace Galoap.Storage.Test
             {
                 s.Append(b.ToString("x2").ToLower());
             }
-            string password = s.ToString();
-            return (password);
+            return s.ToString();
         }
     }
 }

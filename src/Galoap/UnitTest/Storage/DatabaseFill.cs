@@ -381,9 +381,7 @@ namespace Galoap.UnitTest.Storage
             foreach (byte hashedByte in hashedBytes)
                 sb.Append(hashedByte.ToString("x2").ToLower());
 
-            String s = sb.ToString();
-
-            return s;
+            return sb.ToString();
         }
     }
 }
